@@ -81,7 +81,7 @@ public class IntroManager : AbstractSceneManager
                 m_ImageFade.color = x;
             }, new Color(1, 1, 1, 0), Color.white, introImagesFade[i - 1]).setOnComplete(() =>
             {
-                m_Image.sprite = Resources.Load<Sprite>(introImages[i]);
+                m_Image.sprite = m_ImageFade.sprite;
                 m_ImageFade.color = Color.clear;
             });
 

@@ -1,0 +1,4 @@
+public class Dialogue
+{
+	public string m_text;
+}

@@ -1,0 +1,4 @@
+public interface IHitable
+{
+	bool Hit(IWeapon a_weapon, bool a_byPassCheckType = false, bool a_byPassCheckActive = false);
+}

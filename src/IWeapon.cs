@@ -1,0 +1,5 @@
+public interface IWeapon
+{
+	bool WeaponActive { get; }
+	WeaponType WeaponType { get; }
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// A scene starts INGAME.
+/// </summary>
+public enum SceneState
+{
+	INGAME,
+	PAUSE,
+	SCORE,
+	END,
+	GAMEOVER
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// What hits: the player's own hit, a thrown case or a bomb.
+/// </summary>
+public enum WeaponType
+{
+	PLAYER,
+	CASE,
+	BOMB
+}
