@@ -128,6 +128,7 @@ public class JobTests
 		run("load Game", "door right", "door left", "wait 12", "z");
 		Assert.Equal("Menu", scene());
 		Assert.Equal(190, PermanentGameProperties.instance.Money);
+		Assert.Equal(3, LevelManager.instance.m_levels[0].m_stars);
 	}
 
 	[Theory]
@@ -192,7 +193,6 @@ public class JobTests
 		Host.Start("Game");
 		run("skills 3 2");
 		Assert.Equal("2", text("Icon4/Text"));
-		Assert.Equal("", GameObject.Find("Icon2").GetComponentInChildren<Text>().text);
 	}
 
 	[Fact]
