@@ -121,7 +121,8 @@ public static class Host
 
 	static void Show()
 	{
-		Console.WriteLine("scene " + SceneManager.GetActiveScene().name + ", timeScale " + Time.timeScale);
+		Console.WriteLine("scene " + SceneManager.GetActiveScene().name + ", timeScale " + Time.timeScale + ", saved money "
+			+ PermanentGameProperties.instance.Money + ", stars " + LevelManager.instance.m_levels[LevelManager.instance.m_currentLevel].m_stars);
 		foreach (FinalPlayerController player in Object.FindObjectsOfType<FinalPlayerController>())
 			Console.WriteLine("player at " + player.transform.position + ", facing " + player.m_FacingDirection);
 		foreach (Text text in Object.FindObjectsOfType<Text>())
