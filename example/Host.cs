@@ -126,7 +126,7 @@ public static class Host
 		foreach (FinalPlayerController player in Object.FindObjectsOfType<FinalPlayerController>())
 			Console.WriteLine("player at " + player.transform.position + ", facing " + player.m_FacingDirection);
 		foreach (Text text in Object.FindObjectsOfType<Text>())
-			Console.WriteLine("  " + path(text) + ": \"" + text.text + "\"" + (text.color.ToString() == Color.white.ToString() ? "" : " " + text.color));
+			Console.WriteLine("  " + path(text) + ": \"" + text.text + "\"" + (text.color.Equals(Color.white) ? "" : " " + text.color));
 		foreach (CanvasGroup group in Object.FindObjectsOfType<CanvasGroup>().Where(g => g.alpha != 0))
 			Console.WriteLine("  " + path(group) + " alpha " + group.alpha);
 		foreach (Image image in Object.FindObjectsOfType<Image>().Where(i => i.sprite != null))

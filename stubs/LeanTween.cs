@@ -10,7 +10,8 @@ public class LTDescr
 {
     internal GameObject m_Object;
     internal Action<float> m_OnUpdate;
-    internal float m_From, m_To, m_Time, m_Passed, m_Delay;
+    internal float m_From, m_To, m_Time;
+    float m_Passed, m_Delay;
     int m_Leg, m_Legs = 1;
     LeanTweenType m_Ease;
     Action m_OnComplete;
@@ -33,9 +34,11 @@ public class LTDescr
         float ratio = m_Time <= 0 ? 1 : Math.Min(1, m_Passed / m_Time);
         float eased = m_Ease == LeanTweenType.easeOutQuart ? 1 - (float)Math.Pow(1 - ratio, 4) : ratio;
         m_OnUpdate(m_From + (m_To - m_From) * (m_Leg % 2 == 1 ? 1 - eased : eased));
-        if (ratio < 1 || ++m_Leg < m_Legs)
+        if (ratio < 1)
+            return false;
+        if (++m_Leg < m_Legs)
         {
-            m_Passed = ratio < 1 ? m_Passed : 0;
+            m_Passed = 0;
             return false;
         }
         if (m_OnComplete != null)
