@@ -143,6 +143,8 @@ public class MovableController : Movable {
         // Rays on the side of travel come first, so the leading edge finds a surface before the
         // trailing one.
         int[] raysIndexes = m_Velocity.x > 0 ? m_RayOriginsIndexesToRight : m_RayOriginsIndexesToLeft;
+        // The slope stick below turns the velocity at most once a frame.
+        bool stuckToSlope = false;
 
         // The four corner rays are built but never cast.
         for (int i = 0; i < raysIndexes.Length - 4; i++) {
@@ -227,7 +229,7 @@ public class MovableController : Movable {
                                      ( directionIndex == (int)Direction.TOP || directionIndex == (int)Direction.BOTTOM || Vector2.Angle(-rayDirection, onewayhit.normal) <= m_SlopeAngleTolerance);
 
                     /* Oneway bottom collision and horizontal movement (also very good code, makes the controller stick to "slope") */
-                    if (directionIndex == (int)Direction.BOTTOM && !colliding &&
+                    if (directionIndex == (int)Direction.BOTTOM && !colliding && !stuckToSlope &&
                             m_CollisionFlagsOld[0][(int)Direction.BOTTOM] &&        //the character is touching the ground
                             m_Velocity.x != 0 &&                                    //it is moving in the horizontal axis
                             realOnewayDistance < 16f) {
@@ -241,12 +243,13 @@ public class MovableController : Movable {
                             float stickAngle = 90 - Vector3.Angle(directionVectorOnAxisHorizontal, onewayhit.normal);
 
                             if (stickAngle != 0) {
+                                stuckToSlope = true;
                                 m_Velocity.y -= Time.deltaTime * this.GetGravity();
                                 m_Velocity = Quaternion.AngleAxis(stickAngle, Vector3.forward * (m_Velocity.x > 0 ? -1 : 1)) * m_Velocity;
                                 Debug.DrawRay(transform.position, m_Velocity, Color.magenta, 1f);
 
-                                // Casts this ray again with the turned velocity; gravity is added
-                                // again on each retry.
+                                // Casts this ray again with the turned velocity; the flag keeps the
+                                // retry from turning it and adding gravity again.
                                 i--;
                                 continue;
                             }
@@ -305,7 +308,7 @@ public class MovableController : Movable {
                 (m_CollisionFlags[i] && m_CollisionObjects[i] != m_CollisionObjectsOld[i])) {
                 if (!m_CollisionFlags[i]) {
                     if (OnExitCollision != null) {
-                        OnExitCollision(m_CollisionObjects[i], (Direction) i);
+                        OnExitCollision(m_CollisionObjectsOld[i], (Direction) i);
                     }
                 } else {
                     // Switching straight from one object to another exits the old one before

@@ -88,6 +88,18 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void WalksOffALedgeOntoADownhillSlopeBelowIt()
+	{
+		FinalPlayerController box = player(new Vector3(-20, 8, 0), new Vector2(160, 0));
+		Host.Box("Floor", null, new Vector3(-120, -8, 0), new Vector2(240, 16));
+		GameObject ramp = Host.Box("Ramp", null, new Vector3(47, -50, 0), new Vector2(128, 32));
+		ramp.transform.rotation = Quaternion.AngleAxis(-30, Vector3.forward);
+		JobTests.run("wait 0.25");
+		Assert.InRange(at(box).x, 5, 20);
+		Assert.InRange(at(box).y, 0, 4);
+	}
+
+	[Fact]
 	public void APlatformCarriesItsRiderAndResetVelocityStopsBoth()
 	{
 		FinalPlayerController rider = player(new Vector3(0, 8, 0), Vector2.zero);
