@@ -315,14 +315,13 @@ public class GameManager : AbstractSceneManager
 	/// </summary>
 	void endGame(bool a_Timeout = false)
 	{
-		Breakable [] breakables = FindObjectsOfType<Breakable> ();
 		int remainingCount = 0;
 		foreach (Breakable breakable in FindObjectsOfType<Breakable> ()) {
 			if (!(breakable.m_Destructed))
 				remainingCount++;
 		}
 
-		float percent = (((float)totalBreakables - (float)remainingCount) / (float)totalBreakables);
+		float percent = (float)(totalBreakables - remainingCount) / totalBreakables;
 		Debug.Log ("remainingCount : " + remainingCount + ",totalBreakables:" + totalBreakables);
 
 		m_Score = percent == 1 ? 3 : percent >= 0.5f ? 2 : percent > 0 ? 1 : 0;
@@ -647,7 +646,6 @@ public class GameManager : AbstractSceneManager
 
     public void BreakWall()
     {
-        Breakable[] breakables = FindObjectsOfType<Breakable>();
         int remainingCount = 0;
         foreach (Breakable breakable in FindObjectsOfType<Breakable>())
         {

@@ -237,7 +237,7 @@ public class MovableController : Movable {
 
                         // Only when the surface normal leans toward the travel direction, so the
                         // ground falls away ahead.
-                        if (Vector2.Dot(onewayhit.normal, (Vector2)directionVectorOnAxisHorizontal) > 0) {
+                        if (Vector2.Dot(onewayhit.normal, directionVectorOnAxisHorizontal) > 0) {
                             // On a 30 degree downhill the normal is 60 degrees from travel, so
                             // stickAngle is 30; flat ground gives 0 and no turn.
                             float stickAngle = 90 - Vector3.Angle(directionVectorOnAxisHorizontal, onewayhit.normal);
