@@ -526,7 +526,7 @@ public class GameManager : AbstractSceneManager
 			m_Client.GetComponentInChildren<tk2dSprite> ().SetSprite ("guy" + random);
 
 			if (clientCount > 1) {
-				GameObject cc2 = GameObject.Instantiate (Resources.Load ("Client"), GameObject.Find ("ClientAnchor2").transform.position, Quaternion.identity) as GameObject;
+				GameObject secondClient = GameObject.Instantiate (Resources.Load ("Client"), GameObject.Find ("ClientAnchor2").transform.position, Quaternion.identity) as GameObject;
 				int random2 = -1;
 				// Rerolls until the second client's sprite differs from the first. Only the first
 				// client is kept in m_Client for the camera.
@@ -534,7 +534,7 @@ public class GameManager : AbstractSceneManager
 					random2 = UnityEngine.Random.Range (0, 3);
 				} while (random2 == random);
 
-				cc2.GetComponentInChildren<tk2dSprite> ().SetSprite ("guy" + random2);
+				secondClient.GetComponentInChildren<tk2dSprite> ().SetSprite ("guy" + random2);
 			}
 
 		}

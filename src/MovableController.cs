@@ -395,7 +395,7 @@ public class MovableController : Movable {
         return m_Velocity + (m_OnObject != null ? m_OnObject.m_Velocity : Vector2.zero);
     }
 
-    public void BuildRays(ref Vector2[] a_RayOrigins, ref Vector2[] m_RayDirections) {
+    public void BuildRays(ref Vector2[] a_RayOrigins, ref Vector2[] a_RayDirections) {
         // Range keeps counts at 2 or more in the inspector, so these never divide by zero.
         // Example: height 1, margin 0.1, 3 rays gives spacing 0.4 and right-side origins at -0.4,
         // 0 and 0.4.
@@ -411,7 +411,7 @@ public class MovableController : Movable {
 
             for (int i = 0; i < m_VerticalRayCount; ++i) {
                 a_RayOrigins[index] = currentDirectionalRayOrigin + Vector2.right * raySpacingVertical * i;
-                m_RayDirections[index] = Vector2.up;
+                a_RayDirections[index] = Vector2.up;
 
                 ++index;
             }
@@ -421,7 +421,7 @@ public class MovableController : Movable {
 
             for (int i = 0; i < m_HorizontalRayCount; ++i) {
                 a_RayOrigins[index] = currentDirectionalRayOrigin + Vector2.up * raySpacingHorizontal * i;
-                m_RayDirections[index] = Vector2.right;
+                a_RayDirections[index] = Vector2.right;
 
                 ++index;
             }
@@ -431,7 +431,7 @@ public class MovableController : Movable {
 
             for (int i = 0; i < m_VerticalRayCount; ++i) {
                 a_RayOrigins[index] = currentDirectionalRayOrigin + Vector2.right * raySpacingVertical * i;
-                m_RayDirections[index] = Vector2.down;
+                a_RayDirections[index] = Vector2.down;
 
                 ++index;
             }
@@ -441,7 +441,7 @@ public class MovableController : Movable {
 
             for (int i = 0; i < m_HorizontalRayCount; ++i) {
                 a_RayOrigins[index] = currentDirectionalRayOrigin + Vector2.up * raySpacingHorizontal * i;
-                m_RayDirections[index] = Vector2.left;
+                a_RayDirections[index] = Vector2.left;
 
                 ++index;
             }
@@ -449,19 +449,19 @@ public class MovableController : Movable {
 
         // Corner directions are diagonal and not normalized.
         a_RayOrigins[index] = m_CollisionBoxSize.x / 2 * Vector2.right + m_CollisionBoxSize.y / 2 * Vector2.up;
-        m_RayDirections[index] = Vector2.up + Vector2.right;
+        a_RayDirections[index] = Vector2.up + Vector2.right;
         ++index;
 
         a_RayOrigins[index] = m_CollisionBoxSize.x / 2 * Vector2.right + m_CollisionBoxSize.y / 2 * Vector2.down;
-        m_RayDirections[index] = Vector2.down + Vector2.right;
+        a_RayDirections[index] = Vector2.down + Vector2.right;
         ++index;
 
         a_RayOrigins[index] = m_CollisionBoxSize.x / 2 * Vector2.left + m_CollisionBoxSize.y / 2 * Vector2.down;
-        m_RayDirections[index] = Vector2.down + Vector2.left;
+        a_RayDirections[index] = Vector2.down + Vector2.left;
         ++index;
 
         a_RayOrigins[index] = m_CollisionBoxSize.x / 2 * Vector2.left + m_CollisionBoxSize.y / 2 * Vector2.up;
-        m_RayDirections[index] = Vector2.up + Vector2.left;
+        a_RayDirections[index] = Vector2.up + Vector2.left;
         ++index;
     }
 
